@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Report;
+using DataModel;
+using FileParsers;
+
+namespace BatteryTestSoftware.MdiChild
+{
+    /// <summary>
+    /// 子窗体管理器
+    /// </summary>
+    class MdiChildManager
+    {
+        private Form mMDIParant;
+        private BatteryTest mTestData;
+        public string File { get; set; }
+
+        /// <summary>
+        /// Forms are shown, tiled and scanned for report images in this list order.
+        /// </summary>
+        private List<FormTestBase> mFormList = new List<FormTestBase>();
+
+        #region 全局方法
+        /// <summary>
+        /// 初始化窗体
+        /// </summary>
+        public MdiChildManager(Form parant, BatteryTest testData)
+        {
+            mMDIParant = parant;
+            mTestData = testData;
+
+            //初始化窗体
+            mFormList.Add(new FormGridView());
+            // Per-cell views are created only when the test has cells.
+            if (mTestData.Info.BatteryCount > 0)
+            {
+                mFormList.Add(new FormCapacity());
+                mFormList.Add(new FormCellVoltage());
+                mFormList.Add(new FormTXQX());
+            }
+            mFormList.Add(new FormVoltage());
+            mFormList.Add(new FormCurrent());
+
+            foreach (FormTestBase temp in mFormList)
+            {
+                // MdiParent must be set before Show so each form opens inside the main window.
+                temp.MdiParent = mMDIParant;
+                temp.SetTestData(mTestData);
+            }
+        }
+        /// <summary>
+        /// 显示窗体
+        /// </summary>
+        public void ShowForm()
+        {
+            foreach (FormTestBase temp in mFormList)
+            {
+                temp.Show();
+            }
+
+            // Tiling runs after every form is shown, so all of them get a share of the area.
+            mMDIParant.LayoutMdi(MdiLayout.TileVertical);
+        }
+        /// <summary>
+        /// 隐藏窗口
+        /// </summary>
+        public void Hide()
+        {
+            foreach (FormTestBase temp in mFormList)
+            {
+                temp.Hide();
+            }
+        }
+        /// <summary>
+        /// 驱动绘制
+        /// </summary>
+        public void StartMonitor()
+        {
+            foreach (FormTestBase temp in mFormList)
+            {
+                temp.StartMonitor();
+            }
+        }
+        /// <summary>
+        /// 暂停绘制
+        /// </summary>
+        public void StopMonitor()
+        {
+            foreach (FormTestBase temp in mFormList)
+            {
+                temp.StopMonitor();
+            }
+        }
+        /// <summary>
+        /// 关闭窗体
+        /// </summary>
+        public void Close()
+        {
+            foreach (FormTestBase temp in mFormList)
+            {
+                temp.Close();
+            }
+        }
+        #endregion
+        /// <summary>
+        /// 创建测试报告
+        /// 按当前显示的四种图形
+        /// </summary>
+        public bool CreateReport(string outFile)
+        {
+            // One image per report slot. Add throws on a duplicate slot, so each slot must come
+            // from only one form.
+            Dictionary<ImageName.ReportCapacity, byte[]> reportImageData = new Dictionary<ImageName.ReportCapacity, byte[]>();
+            bool isExportResistance = false;
+
+            foreach (FormTestBase temp in mFormList)
+            {
+                // The grid and per-cell voltage forms give no report image and are skipped by the
+                // else branch.
+                ImageName.ReportCapacity index = 0;
+                if (temp is FormCurrent)
+                {
+                    index = ImageName.ReportCapacity.Current;
+                }
+                else if (temp is FormVoltage)
+                {
+                    index = ImageName.ReportCapacity.Voltage;
+                }
+                else if (temp is FormTXQX)
+                {
+                    index = ImageName.ReportCapacity.Resistance;
+                    // The report needs to know whether this image shows resistance or voltage.
+                    isExportResistance = ((FormTXQX)temp).IsExportResistance();
+                }
+                else if (temp is FormCapacity)
+                {
+                    index = ImageName.ReportCapacity.Capacity;
+                }
+                else
+                {
+                    continue;
+                }
+
+                byte[] data = temp.GetChartImage();
+                if (data != null)
+                {
+                    reportImageData.Add(index, data);
+                }
+            }
+
+            return MakeReport.CapacityTest(outFile, mTestData, reportImageData, isExportResistance);
+        }
+
+        public void ShowTestInfo()
+        {
+            FormTestInfo info = new FormTestInfo();
+            // Passing by ref lets the dialog replace mTestData itself, not only edit it.
+            info.SetTestData(ref mTestData);
+            info.ShowDialog();
+        }
+
+        public void AppendData(ref BatteryTest appendData)
+        {
+            //追加测试数据
+            for (int i = 0; i < appendData.TimeList.Length; i++)
+            {
+                TimeSpan time = appendData.TimeList[i];
+                // Only whole-minute readings with a non-zero minute part are merged. For example,
+                // 0:05:00 and 1:12:00 are added, while 0:05:30 and 1:00:00 are skipped.
+                if ((time.Minutes != 0) && (time.Seconds == 0))
+                {
+                    mTestData.AppendTestData(appendData.DataList[time]);
+                }
+            }
+
+            foreach (FormTestBase temp in mFormList)
+            {
+                // Every form is given the merged data again.
+                temp.SetTestData(mTestData);
+            }
+
+            ShowForm();
+        }
+
+        public bool SaveAs(string file)
+        {
+            return Parser.WriteFile(file, ref mTestData);
+        }
+    }
+}
