@@ -1,4 +1,5 @@
 using DataModel;
+using DataModel.DataStruct;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -291,6 +292,94 @@ namespace FileParsers
         }
 
         /// <summary>
+        /// 写入文件，ReadFile与ParseFile的逆过程（一组）
+        /// </summary>
+        /// <param name="file"></param>
+        /// <param name="test"></param>
+        /// <returns></returns>
+        public bool WriteFile(string file, BatteryTest test)
+        {
+            try
+            {
+                TestInfo lInfo = test.Info;
+                mXNYInfo = new XNY_Info();
+                mXNYInfo.TestStartTime = new WH_DateTime(lInfo.StartTime);
+                if (lInfo.Test == DataModel.DataEnum.TestType.DisCharge)
+                {
+                    mXNYInfo.DataType = 252;
+                }
+                else if (lInfo.Test == DataModel.DataEnum.TestType.Charge)
+                {
+                    mXNYInfo.DataType = 253;
+                }
+                mXNYInfo.HourRate = (Byte)lInfo.HourRate;
+                mXNYInfo.MonomerVol = (Byte)lInfo.VoltageType;
+                mXNYInfo.STDCap = (UInt16)lInfo.NominalCapacity;
+                mXNYInfo.TestCur = Convert.ToUInt16(lInfo.TestCurrent);
+                mXNYInfo.BattSum = (UInt16)lInfo.BatteryCount;
+                mXNYInfo.BattGroup = 1;
+                mXNYInfo.TestTimeLong = new WH_TestTime(lInfo.TestTime);
+                mXNYInfo.SMaxIndex = new UInt16[4];
+                mXNYInfo.SMinIndex = new UInt16[4];
+                mXNYInfo.SMaxVol = new UInt16[4];
+                mXNYInfo.SMinVol = new UInt16[4];
+
+                FileStream fileStream = new FileStream(file, FileMode.Create, FileAccess.Write);
+                Byte[] lHead = new Byte[FileHeadLength];
+                CopyStruct(mXNYInfo, lHead);
+                fileStream.Write(lHead, 0, FileHeadLength);
+
+                int lSize = 38 + lInfo.BatteryCount * 2;
+                Byte[] lBytes = new Byte[Math.Max(lSize, Marshal.SizeOf(typeof(XNY_Data)))];
+                foreach (TimeSpan lTime in test.TimeList)
+                {
+                    TestData lTestData = test.DataList[lTime];
+                    XNY_Data lData = new XNY_Data();
+                    //充电为负
+                    Byte lType = (Byte)(lTestData.Current < 0 ? 253 : 252);
+                    lData.Type = new Byte[] { lType, lType, lType, lType };
+                    lData.mTestTime = new WH_TestTime(lTime);
+                    lData.mBattGroup = 1;
+                    lData.mBattSum = mXNYInfo.BattSum;
+                    lData.SumVoltage = Convert.ToUInt16(lTestData.Voltage * 10);
+                    lData.SumCurrent = Convert.ToUInt16(Math.Abs(lTestData.Current) * 10);
+                    lData.SubCurrent = new UInt16[] { lData.SumCurrent, 0, 0, 0 };
+                    lData.SubCap = new UInt16[] { Convert.ToUInt16(lTestData.LostCapacity), 0, 0, 0 };
+                    lData.SingleData = new UInt16[254];
+                    for (int j = 0; j < lInfo.BatteryCount; j++)
+                    {
+                        lData.SingleData[j] = Convert.ToUInt16(lTestData.BatteryArray[j].Voltage * 1000);
+                    }
+
+                    CopyStruct(lData, lBytes);
+                    UInt16 lCRC16 = CRC16.GetCrc(lBytes, lSize);
+                    lBytes[4] = (Byte)lCRC16;
+                    lBytes[5] = (Byte)(lCRC16 >> 8);
+                    fileStream.Write(lBytes, 0, lSize);
+                }
+                fileStream.Close();
+                return true;
+            }
+            catch (Exception exp)
+            {
+                ExceptionLog.Write(this, exp);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// 结构体按内存布局复制到字节数组
+        /// </summary>
+        private static void CopyStruct(object obj, Byte[] bytes)
+        {
+            int size = Marshal.SizeOf(obj);
+            IntPtr structPtr = Marshal.AllocHGlobal(size);
+            Marshal.StructureToPtr(obj, structPtr, false);
+            Marshal.Copy(structPtr, bytes, 0, Math.Min(size, bytes.Length));
+            Marshal.FreeHGlobal(structPtr);
+        }
+
+        /// <summary>
         /// 获取测试信息
         /// </summary>
         /// <returns></returns>
@@ -307,7 +396,7 @@ namespace FileParsers
 
             if (mXNYInfo.DataType == 252)
             {
-                lInfo.Test = DataModel.DataEnum.TestType.Discharge;
+                lInfo.Test = DataModel.DataEnum.TestType.DisCharge;
             }
             else if (mXNYInfo.DataType == 253)
             {

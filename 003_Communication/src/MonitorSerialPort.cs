@@ -371,12 +371,12 @@ namespace Communication
 
         private void ParseData(FBO_Data fboData)
         {
-            VoltageType type = mTestInfo.VoltageType;
+            int type = mTestInfo.VoltageType;
             for (int i = 0; i < this.mStorageData.Length; i++)
             {
                 mTestTime = fboData.mTestTime.GetTimeSpan();
 
-                TestData td = this.mStorageData[i];
+                TestData td = this.mStorageData[i] = new TestData(mTestInfo.BatteryCount);
 
                 // Tenths of a volt: 5234 gives 523.4 V.
                 td.Voltage = fboData.SumVoltage / 10.0;

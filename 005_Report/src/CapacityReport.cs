@@ -6,7 +6,7 @@ using System.Data;
 
 using DataModel;
 using System.Windows.Forms;
-using DataModel.DataEnum;
+using static DataModel.DataEnum;
 
 
 namespace Report
@@ -192,7 +192,7 @@ namespace Report
                         return "放电时间到";
                     case StopType.ManualStop:
                         return "手动停止";
-                    case StopType.MemoryIsNotEnough:
+                    case StopType.OutOfMemory:
                         return "内存不足";
                     case StopType.SingleVoltageLimit:
                         return "单体下限到";
@@ -200,7 +200,7 @@ namespace Report
                         return "温度异常";
                     case StopType.TotalVoltageLimit:
                         return "组端下限到";
-                    case StopType.UserbanceInterrupt:
+                    case StopType.UtilityInterrupt:
                         return "市电中断";
                     default:
                         return "";
@@ -216,7 +216,7 @@ namespace Report
                         return "DischargeTimeOver";
                     case StopType.ManualStop:
                         return "ManualStop";
-                    case StopType.MemoryIsNotEnough:
+                    case StopType.OutOfMemory:
                         return "OutOfMemory";
                     case StopType.SingleVoltageLimit:
                         return "SingleVoltageLimit";
@@ -224,7 +224,7 @@ namespace Report
                         return "TemperatureAbnormal";
                     case StopType.TotalVoltageLimit:
                         return "TotalVoltageLimit";
-                    case StopType.UserbanceInterrupt:
+                    case StopType.UtilityInterrupt:
                         return "UtilityInterrupt";
                     default:
                         return "";

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 
 using DataModel;
-using DataModel.DataEnum;
+using static DataModel.DataEnum;
 using DataModel.DataStruct;
 using Tracker;
 
