@@ -115,6 +115,7 @@ namespace BatteryTestSoftware.MdiChild
                 // Grid columns are created in table-column order, because CellValueNeeded looks
                 // values up by the same column index.
                 int colCount = mDataSource.Columns.Count;
+                VoltageGridView.Columns.Clear();
                 for (int i = 0; i < colCount; i++)
                 {
                     DataGridViewColumn colHeader = new DataGridViewTextBoxColumn();

@@ -129,7 +129,7 @@ namespace BatteryTestSoftware.MdiChild
                 }
                 else if (temp is FormTXQX)
                 {
-                    index = ImageName.ReportCapacity.Resistance;
+                    index = ImageName.ReportCapacity.Txqx;
                     // The report needs to know whether this image shows resistance or voltage.
                     isExportResistance = ((FormTXQX)temp).IsExportResistance();
                 }

@@ -13,9 +13,9 @@ namespace BatteryTestSoftware.common
        {
            switch (type)
            {
-               case DataEnum.TestType.TEST_CHARGE:
+               case DataEnum.TestType.Charge:
                    return LanguageHelper.GetConstantsValue("TestType_Charge");
-               case DataEnum.TestType.TEST_DISCHARGE:
+               case DataEnum.TestType.DisCharge:
                    return LanguageHelper.GetConstantsValue("TestType_DisCharge");
                default:break;
            }
@@ -29,24 +29,21 @@ namespace BatteryTestSoftware.common
        {
            switch (type)
            {
-               // Key names don't always echo the enum names: a capacity limit uses
-               // "DischargeCapacityOver", and STOP_DISCHARGED uses "DischargeTimeOver".
-               case DataEnum.StopType.STOP_CAPACITYISLIMIT:
+               case DataEnum.StopType.DischargeCapacityOver:
                    return LanguageHelper.GetConstantsValue("StopType_DischargeCapacityOver");
-               case DataEnum.StopType.STOP_DISCHARGED:
+               case DataEnum.StopType.DischargeTimeOver:
                    return LanguageHelper.GetConstantsValue("StopType_DischargeTimeOver");
-               case DataEnum.StopType.STOP_MANUAL:
+               case DataEnum.StopType.ManualStop:
                    return LanguageHelper.GetConstantsValue("StopType_ManualStop");
-               case DataEnum.StopType.STOP_MEMORYFULL:
+               case DataEnum.StopType.OutOfMemory:
                    return LanguageHelper.GetConstantsValue("StopType_OutOfMemory");
-               case DataEnum.StopType.STOP_SINGLECELLVOLTAGELIMIT:
+               case DataEnum.StopType.SingleVoltageLimit:
                    return LanguageHelper.GetConstantsValue("StopType_SingleVoltageLimit");
-               case DataEnum.StopType.STOP_TEMPERATUREABNORMAL:
+               case DataEnum.StopType.TemperatureAbnormal:
                    return LanguageHelper.GetConstantsValue("StopType_TemperatureAbnormal");
-               case DataEnum.StopType.STOP_TOTALVOLTAGELIMIT:
+               case DataEnum.StopType.TotalVoltageLimit:
                    return LanguageHelper.GetConstantsValue("StopType_TotalVoltageLimit");
-               // STOP_COMMITTERMINEE is shown with the "StopType_UtilityInterrupt" text.
-               case DataEnum.StopType.STOP_COMMITTERMINEE:
+               case DataEnum.StopType.UtilityInterrupt:
                    return LanguageHelper.GetConstantsValue("StopType_UtilityInterrupt");
                // Any stop reason not listed above falls through to the "Default" text.
                default:
@@ -63,84 +60,81 @@ namespace BatteryTestSoftware.common
        {
            switch (type)
            {
-               // In the M1 to M12 pairs, TYPE1 always maps to an "FBO" name and TYPE2 to the
-               // "IDCE" name with the same digits; for example, M1 gives FBO4815-CT and
+               // Each FBO model and its IDCE twin share the digits, e.g. FBO4815-CT and
                // IDCE4815-CT.
-               case DataEnum.DeviceType.M1_TYPE1:
+               case DataEnum.DeviceType.FBO4815_CT:
                    return "FBO4815-CT";
-               case DataEnum.DeviceType.M1_TYPE2:
+               case DataEnum.DeviceType.IDCE4815_CT:
                    return "IDCE4815-CT";
-               case DataEnum.DeviceType.M2_TYPE1:
+               case DataEnum.DeviceType.FBO2205_CT:
                    return "FBO2205-CT";
-               case DataEnum.DeviceType.M2_TYPE2:
+               case DataEnum.DeviceType.IDCE2205_CT:
                    return "IDCE2205-CT";
-               case DataEnum.DeviceType.M3_TYPE1:
+               case DataEnum.DeviceType.FBO2206_CT:
                    return "FBO2206-CT";
-               case DataEnum.DeviceType.M3_TYPE2:
+               case DataEnum.DeviceType.IDCE2206_CT:
                    return "IDCE2206-CT";
-               case DataEnum.DeviceType.M4_TYPE1:
+               case DataEnum.DeviceType.FBO4830_CT:
                    return "FBO4830-CT";
-               case DataEnum.DeviceType.M4_TYPE2:
+               case DataEnum.DeviceType.IDCE4830_CT:
                    return "IDCE4830-CT";
-               case DataEnum.DeviceType.M5_TYPE1:
+               case DataEnum.DeviceType.FBO6003_CT:
                    return "FBO6003-CT";
-               case DataEnum.DeviceType.M5_TYPE2:
+               case DataEnum.DeviceType.IDCE6003_CT:
                    return "IDCE6003-CT";
-               case DataEnum.DeviceType.M6_TYPE1:
+               case DataEnum.DeviceType.FBO6006_CT:
                   return "FBO6006-CT";
-               case DataEnum.DeviceType.M6_TYPE2:
+               case DataEnum.DeviceType.IDCE6006_CT:
                    return "IDCE6006-CT";
-               case DataEnum.DeviceType.M7_TYPE1:
+               case DataEnum.DeviceType.FBO60010_CT:
                    return "FBO60010-CT";
-               case DataEnum.DeviceType.M7_TYPE2:
+               case DataEnum.DeviceType.IDCE60010_CT:
                    return "IDCE60010-CT";
-               case DataEnum.DeviceType.M8_TYPE1:
+               case DataEnum.DeviceType.FBO1110_CT:
                    return "FBO1110-CT";
-               case DataEnum.DeviceType.M8_TYPE2:
+               case DataEnum.DeviceType.IDCE1110_CT:
                    return "IDCE1110-CT";
-               // NM and NH types use "FBI-" names with the hyphen after the prefix and no hyphen
-               // before "CT", unlike the M types.
-               case DataEnum.DeviceType.NM440M:
+               // FBI models use "FBI-" names with the hyphen after the prefix and no hyphen
+               // before "CT", unlike the FBO and IDCE models.
+               case DataEnum.DeviceType.FBI_4548CT:
                    return "FBI-4548CT";
-               case DataEnum.DeviceType.NM330M:
+               case DataEnum.DeviceType.FBI_3048CT:
                    return "FBI-3048CT";
-               case DataEnum.DeviceType.NM115M:
+               case DataEnum.DeviceType.FBI_3015CT:
                    return "FBI-3015CT";
-               // NH20S4M1 maps to FBI-10480CT, not to a "20" name; NH20S4M2 is the one that gives
-               // FBI-20480CT.
-               case DataEnum.DeviceType.NH20S4M1:
+               case DataEnum.DeviceType.FBI_10480CT:
                    return "FBI-10480CT";
-               case DataEnum.DeviceType.NH05S4M1:
+               case DataEnum.DeviceType.FBI_05480CT:
                    return "FBI-05480CT";
-               case DataEnum.DeviceType.NH15S4M1:
+               case DataEnum.DeviceType.FBI_15480CT:
                    return "FBI-15480CT";
-               case DataEnum.DeviceType.NH20S4M2:
+               case DataEnum.DeviceType.FBI_20480CT:
                    return "FBI-20480CT";
-               case DataEnum.DeviceType.NH05S2M1:
+               case DataEnum.DeviceType.FBI_05240CT:
                    return "FBI-05240CT";
-               case DataEnum.DeviceType.NH10S2M1:
+               case DataEnum.DeviceType.FBI_10240CT:
                    return "FBI-10240CT";
-               case DataEnum.DeviceType.NH15S2M1:
+               case DataEnum.DeviceType.FBI_15240CT:
                    return "FBI-15240CT";
-               case DataEnum.DeviceType.NH20S2M2:
+               case DataEnum.DeviceType.FBI_20240CT:
                    return "FBI-20240CT";
-               case DataEnum.DeviceType.M9_TYPE1:
+               case DataEnum.DeviceType.FBO2210_CT:
                    return "FBO2210-CT";
-               case DataEnum.DeviceType.M9_TYPE2:
+               case DataEnum.DeviceType.IDCE2210_CT:
                    return "IDCE2210-CT";
-               case DataEnum.DeviceType.M10_TYPE1:
+               case DataEnum.DeviceType.FBO2415_CT:
                    return "FBO2415-CT";
-               case DataEnum.DeviceType.M10_TYPE2:
+               case DataEnum.DeviceType.IDCE2415_CT:
                    return "IDCE2415-CT";
-               case DataEnum.DeviceType.M11_TYPE1:
+               case DataEnum.DeviceType.FBO1230_CT:
                    return "FBO1230-CT";
-               case DataEnum.DeviceType.M11_TYPE2:
+               case DataEnum.DeviceType.IDCE1230_CT:
                    return "IDCE1230-CT";
-               case DataEnum.DeviceType.M12_TYPE1:
+               case DataEnum.DeviceType.FBO840_CT:
                    return "FBO840-CT";
-               case DataEnum.DeviceType.M12_TYPE2:
+               case DataEnum.DeviceType.IDCE840_CT:
                    return "IDCE840-CT";
-               // This name puts "CT" before the hyphen, unlike the M-series "-CT" suffix.
+               // This name puts "CT" before the hyphen, unlike the other "-CT" suffixes.
                case DataEnum.DeviceType.IDCE4815CT_MINI:
                    return "IDCE4815CT-MINI";
                default: break;

@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
+using BatteryTestSoftware;
+using BatteryTestSoftware.common;
+using BatteryTestSoftware.MdiChild;
+using DataModel;
+using FileParsers;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public class ProgramTests
+    {
+        public static T Child<T>(Form parent) where T : Form
+        {
+            return parent.MdiChildren.OfType<T>().Single();
+        }
+
+        public static T Find<T>(Control parent) where T : Control
+        {
+            return parent.Controls.OfType<T>().Concat(parent.Controls.Cast<Control>().Select(Find<T>)).FirstOrDefault(c => c != null);
+        }
+
+        /// <summary>
+        /// Runs a job that may show a modal message or dialog, and closes each one as it opens.
+        /// </summary>
+        public static void Answer(Action action)
+        {
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 200;
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        form.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+        }
+
+        [Fact]
+        public void OpenShowsTheFileInTheSixWindows()
+        {
+            BatteryTest test = Sample.Test(12, 3);
+            string file = Path.Combine(Path.GetTempPath(), "open.XNY");
+            Parser.WriteFile(file, ref test);
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Assert.True(main.OpenFile(file));
+
+                Assert.Equal(6, main.MdiChildren.Length);
+                Assert.Equal(12, Find<DataGridView>(Child<FormGridView>(main)).RowCount);
+                Assert.Equal(12, Find<Chart>(Child<FormCurrent>(main)).Series[0].Points.Count);
+                Assert.Equal(3, Find<Chart>(Child<FormTXQX>(main)).Series.Count);
+            }
+        }
+
+        [Fact]
+        public void OpenOfAFileThatIsNoTestLogsAndKeepsTheWindows()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "notes.txt");
+            File.WriteAllText(file, "no test");
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Answer(() => Assert.False(main.OpenFile(file)));
+                Assert.Empty(main.MdiChildren);
+            }
+            Assert.Contains("FormMain", Sample.Log("ErrorLog.txt"));
+        }
+
+        [Fact]
+        public void ConstantsGiveTheTextOfTheConfiguredLanguage()
+        {
+            try
+            {
+                ConfigHelper.UpdateAppConfig("Language", "English");
+                Assert.Equal(LanguageHelper.AppLanguage.English, LanguageHelper.GetLanguageType());
+                Assert.Equal("Utility interrupted", Constants.GetStopTypeStr(DataEnum.StopType.UtilityInterrupt));
+                Assert.Equal("Undefined", Constants.GetTestTypeStr(DataEnum.TestType.Undefine));
+                ConfigHelper.UpdateAppConfig("Language", "Klingon");
+                Assert.Equal("市电中断", Constants.GetStopTypeStr(DataEnum.StopType.UtilityInterrupt));
+                Assert.Equal("FBI-10480CT", Constants.GetDeviceTypeStr(DataEnum.DeviceType.FBI_10480CT));
+            }
+            finally
+            {
+                ConfigHelper.UpdateAppConfig("Language", "Chinese");
+            }
+        }
+    }
+}
