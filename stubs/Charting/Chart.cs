@@ -13,7 +13,7 @@ using ZedGraph;
 
 namespace System.Windows.Forms.DataVisualization.Charting
 {
-    public enum ChartImageFormat { Bmp }
+    public enum ChartImageFormat { Jpeg }
 
     public class Chart : Control, ISupportInitialize
     {
@@ -46,7 +46,17 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 {
                     Draw(graphics, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
                 }
-                bitmap.Save(imageStream, ImageFormat.Bmp);
+                using (MemoryStream jpeg = new MemoryStream())
+                {
+                    bitmap.Save(jpeg, ImageFormat.Jpeg);
+                    byte[] bytes = jpeg.ToArray();
+                    // libgdiplus writes a JFIF density of 1:1 with no unit, which readers take as
+                    // 1 dpi; the screen's 96 dpi is set in its place.
+                    bytes[13] = 1;
+                    bytes[15] = 96;
+                    bytes[17] = 96;
+                    imageStream.Write(bytes, 0, bytes.Length);
+                }
             }
         }
 

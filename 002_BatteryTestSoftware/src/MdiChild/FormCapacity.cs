@@ -157,7 +157,7 @@ namespace BatteryTestSoftware.MdiChild
             // keeps the new size afterwards.
             this.Width = 600;
             this.Height = 400;
-            capacityChart.SaveImage(bitmap, ChartImageFormat.Bmp);
+            capacityChart.SaveImage(bitmap, ChartImageFormat.Jpeg);
             //获取缓存的字节
             byte[] bytes = bitmap.GetBuffer();
             // GetBuffer returns the stream's whole internal array, which can be longer than the

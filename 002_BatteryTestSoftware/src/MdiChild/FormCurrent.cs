@@ -177,7 +177,7 @@ namespace BatteryTestSoftware.MdiChild
             // The image size follows the form, which keeps this size afterwards.
             this.Width = 600;
             this.Height = 400;
-            currentChart.SaveImage(bitmap, ChartImageFormat.Bmp);
+            currentChart.SaveImage(bitmap, ChartImageFormat.Jpeg);
             //获取缓存的字节
             byte[] bytes = bitmap.GetBuffer();
             // GetBuffer may return more bytes than the image holds.

@@ -191,7 +191,7 @@ namespace BatteryTestSoftware.MdiChild
             // this size.
             this.Width = 600;
             this.Height = 300;
-            txqx_Chart.SaveImage(stream, ChartImageFormat.Bmp);
+            txqx_Chart.SaveImage(stream, ChartImageFormat.Jpeg);
             byte[] data = stream.GetBuffer();
             stream.Close();
             return data;

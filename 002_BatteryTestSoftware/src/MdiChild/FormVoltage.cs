@@ -168,7 +168,7 @@ namespace BatteryTestSoftware.MdiChild
             // Fixed report image size of 600 x 400, applied through the docked chart.
             this.Width = 600;
             this.Height = 400;
-            voltageChart.SaveImage(stream, ChartImageFormat.Bmp);
+            voltageChart.SaveImage(stream, ChartImageFormat.Jpeg);
             byte[] data = stream.GetBuffer();
             stream.Close();
             return data;
