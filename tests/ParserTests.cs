@@ -96,13 +96,11 @@ namespace Tests
         [Fact]
         public void OpenGivesNullAndLogsForAMissingFileOrAnUnknownType()
         {
-            Assert.Null(Parser.ReadFile(Path.Combine(Path.GetTempPath(), "missing.XNY")));
-            Assert.Contains("File_XNY", Sample.Log("ExceptionLog.txt"));
+            Assert.Contains("File_XNY", Sample.NewLog("ExceptionLog.txt", () => Assert.Null(Parser.ReadFile(Path.Combine(Path.GetTempPath(), "missing.XNY")))));
 
             string other = Path.Combine(Path.GetTempPath(), "other.csv");
             File.WriteAllText(other, "1,2,3");
-            Assert.Null(Parser.ReadFile(other));
-            Assert.Contains(other, Sample.Log("ErrorLog.txt"));
+            Assert.Contains(other, Sample.NewLog("ErrorLog.txt", () => Assert.Null(Parser.ReadFile(other))));
         }
 
         [Fact]
@@ -133,6 +131,17 @@ namespace Tests
             Assert.Equal(test.Info.HourRate, read.Info.HourRate);
             Assert.Equal(test.Info.TestCurrent, read.Info.TestCurrent);
             Assert.Equal(test.Info.BatteryCount, read.Info.BatteryCount);
+        }
+
+        [Fact]
+        public void SaveAsKeepsAnUnsetStartTimeUnset()
+        {
+            BatteryTest test = Sample.Test(1, 1);
+            test.Info.StartTime = DateTime.MinValue;
+            string file = Path.Combine(Path.GetTempPath(), "unset.XNY");
+
+            Assert.True(Parser.WriteFile(file, ref test));
+            Assert.Equal(DateTime.MinValue, Parser.ReadFile(file)[0].Info.StartTime);
         }
     }
 }

@@ -72,10 +72,9 @@ namespace Tests
             using (FormMain main = new FormMain())
             {
                 main.Show();
-                Answer(() => Assert.False(main.OpenFile(file)));
+                Assert.Contains("FormMain", Sample.NewLog("ErrorLog.txt", () => Answer(() => Assert.False(main.OpenFile(file)))));
                 Assert.Empty(main.MdiChildren);
             }
-            Assert.Contains("FormMain", Sample.Log("ErrorLog.txt"));
         }
 
         [Fact]
@@ -94,6 +93,21 @@ namespace Tests
             finally
             {
                 ConfigHelper.UpdateAppConfig("Language", "Chinese");
+            }
+        }
+
+        [Fact]
+        public void MonitorOnAPortThatDoesNotOpenShowsTheMessageLogsAndGoesOn()
+        {
+            ConfigHelper.UpdateAppConfig("StorageCount", "2");
+            TestInfo info = new TestInfo();
+            info.BatteryCount = 4;
+            info.Device = DataEnum.DeviceType.FBI_4548CT;
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Assert.Contains("FormMain", Sample.NewLog("ExceptionLog.txt", () => Answer(() => Assert.False(main.StartMonitor(info, "/dev/no-such-port")))));
+                Assert.Empty(main.MdiChildren);
             }
         }
     }

@@ -44,9 +44,19 @@ namespace Tests
         }
 
         /// <summary>
+        /// What an action writes to a log file under the program's Log folder.
+        /// </summary>
+        public static string NewLog(string name, Action action)
+        {
+            int length = Log(name).Length;
+            action();
+            return Log(name).Substring(length);
+        }
+
+        /// <summary>
         /// The text of a log file under the program's Log folder; the logger keeps it open.
         /// </summary>
-        public static string Log(string name)
+        private static string Log(string name)
         {
             string file = Path.Combine(Application.StartupPath, "Log", name);
             if (!File.Exists(file))

@@ -91,5 +91,13 @@ namespace Tests
             }
             Assert.Equal(block, File.ReadAllBytes(file));
         }
+
+        [Fact]
+        public void ReadFileLogsAPortThatDoesNotOpen()
+        {
+            ReadFileSerialPort port = new ReadFileSerialPort(null, null);
+            port.SaveFile(Path.Combine(Path.GetTempPath(), "unread.XNY"));
+            Assert.Contains("at System.IO.Ports.SerialPort.Open", Sample.NewLog("ErrorLog.txt", () => port.StartRead("/dev/no-such-port", ReadFileSerialPort.DeviceType.CT)));
+        }
     }
 }
