@@ -42,8 +42,10 @@ namespace Tests
             return frame;
         }
 
-        [Fact]
-        public void OpenReadsEachGroupAndDropsAFrameWithAWrongCrc()
+        /// <summary>
+        /// A file of two groups of two cells, 100 Ah at 2 V, whose third frame has a wrong CRC.
+        /// </summary>
+        public static string TwoGroupFile()
         {
             byte[] head = new byte[256];
             head[0] = 26; head[1] = 3; head[2] = 4; head[3] = 5; head[4] = 6; head[5] = 7;
@@ -67,8 +69,13 @@ namespace Tests
                     stream.Write(frame, 0, frame.Length);
                 }
             }
+            return file;
+        }
 
-            List<BatteryTest> tests = Parser.ReadFile(file);
+        [Fact]
+        public void OpenReadsEachGroupAndDropsAFrameWithAWrongCrc()
+        {
+            List<BatteryTest> tests = Parser.ReadFile(TwoGroupFile());
 
             Assert.Equal(2, tests.Count);
             BatteryTest second = tests[1];

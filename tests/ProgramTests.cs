@@ -47,7 +47,7 @@ namespace Tests
         }
 
         [Fact]
-        public void OpenShowsTheFileInTheSixWindows()
+        public void OpenShowsEachGroupOfTheFileInTheSixWindows()
         {
             BatteryTest test = Sample.Test(12, 3);
             string file = Path.Combine(Path.GetTempPath(), "open.XNY");
@@ -61,6 +61,14 @@ namespace Tests
                 Assert.Equal(12, Find<DataGridView>(Child<FormGridView>(main)).RowCount);
                 Assert.Equal(12, Find<Chart>(Child<FormCurrent>(main)).Series[0].Points.Count);
                 Assert.Equal(3, Find<Chart>(Child<FormTXQX>(main)).Series.Count);
+
+                Assert.True(main.OpenFile(ParserTests.TwoGroupFile()));
+                Assert.Equal(6, main.MdiChildren.Length);
+                ToolStripComboBox group = main.MainMenuStrip.Items.OfType<ToolStripComboBox>().Single();
+                Assert.Equal(2, group.Items.Count);
+                Assert.Equal(2.2, Find<Chart>(Child<FormTXQX>(main)).Series[0].Points[0].YValues[0]);
+                group.SelectedIndex = 1;
+                Assert.Equal(2.15, Find<Chart>(Child<FormTXQX>(main)).Series[0].Points[0].YValues[0]);
             }
         }
 

@@ -64,11 +64,8 @@ namespace BatteryTestSoftware
                 toolStripComboBoxGroup.Items.Add((i + 1).ToString());
             }
             toolStripComboBoxGroup.Visible = testList.Count > 1;
-            // SelectedIndexChanged shows the group, unless it already was the first one.
-            if (toolStripComboBoxGroup.SelectedIndex == 0)
-            {
-                ShowGroup(0);
-            }
+            // Clearing the items leaves no selection, so this shows the first group through
+            // SelectedIndexChanged.
             toolStripComboBoxGroup.SelectedIndex = 0;
         }
 
