@@ -38,11 +38,9 @@ namespace BatteryTestSoftware
         /// </summary>
         public bool OpenFile(string file)
         {
-            List<BatteryTest> testList = Parser.ReadFile(file);
-            if (testList == null || testList.Count == 0 || testList[0].TimeList.Length == 0)
+            List<BatteryTest> testList = ReadTestFile(file);
+            if (testList == null)
             {
-                ErrorLog.Write(this, "无法读取测试文件 " + file);
-                MessageBox.Show(Constants.GetMessageString("Message_OpenFileFailed"));
                 return false;
             }
             StopMonitor();
@@ -52,6 +50,21 @@ namespace BatteryTestSoftware
             }
             ShowTestList(testList, file);
             return true;
+        }
+
+        /// <summary>
+        /// 读取测试文件；没有数据时记录并提示，返回null
+        /// </summary>
+        private List<BatteryTest> ReadTestFile(string file)
+        {
+            List<BatteryTest> testList = Parser.ReadFile(file);
+            if (testList == null || testList.Count == 0 || testList[0].TimeList.Length == 0)
+            {
+                ErrorLog.Write(this, "无法读取测试文件 " + file);
+                MessageBox.Show(Constants.GetMessageString("Message_OpenFileFailed"));
+                return null;
+            }
+            return testList;
         }
 
         private void ShowTestList(List<BatteryTest> testList, string file)
@@ -117,10 +130,9 @@ namespace BatteryTestSoftware
             {
                 return;
             }
-            List<BatteryTest> testList = Parser.ReadFile(dialog.FileName);
-            if (testList == null || testList.Count == 0)
+            List<BatteryTest> testList = ReadTestFile(dialog.FileName);
+            if (testList == null)
             {
-                MessageBox.Show(Constants.GetMessageString("Message_OpenFileFailed"));
                 return;
             }
             BatteryTest appendData = testList[0];
