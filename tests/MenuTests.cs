@@ -85,6 +85,7 @@ namespace Tests
                 DataGridView grid = ProgramTests.Find<DataGridView>(ProgramTests.Child<FormGridView>(parent));
                 Assert.Equal(5, grid.RowCount);
                 Assert.Equal(6, grid.ColumnCount);
+                Assert.Equal("时间", grid.Columns[0].HeaderText);
                 string file = Path.Combine(Path.GetTempPath(), "merged.XNY");
                 Assert.True(manager.SaveAs(file));
                 Assert.Equal(new[] { 0, 1, 2, 3, 4 }.Select(m => TimeSpan.FromMinutes(m)), Parser.ReadFile(file)[0].TimeList);

@@ -125,6 +125,8 @@ namespace BatteryTestSoftware.MdiChild
 
                 // Keeps the time column visible while scrolling across many cell columns.
                 VoltageGridView.Columns[0].Frozen = true;
+                // Rebuilt columns carry the field names again, so an append maps them to the header texts.
+                FormGridView_Shown(this, EventArgs.Empty);
                 VoltageGridView.RowCount = mDataSource.Rows.Count;
 
                 #endregion
