@@ -43,7 +43,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// A file of two groups of two cells, 100 Ah at 2 V, whose third frame has a wrong CRC.
+        /// A file of two groups of two cells, 100 Ah at 2 V, with a stray 253 and 0 before its first
+        /// frame and a wrong CRC in its third.
         /// </summary>
         public static string TwoGroupFile()
         {
@@ -61,6 +62,7 @@ namespace Tests
             using (FileStream stream = File.Create(file))
             {
                 stream.Write(head, 0, head.Length);
+                stream.Write(new byte[] { 253, 0 }, 0, 2);
                 foreach (byte[] frame in new[] {
                     Frame(252, 0, 10, 485, 300, new[] { 2200, 2100, 2150, 2050 }, true),
                     Frame(253, 1, 0, 490, 120, new[] { 2210, 2110, 2160, 2060 }, true),
@@ -73,7 +75,7 @@ namespace Tests
         }
 
         [Fact]
-        public void OpenReadsEachGroupAndDropsAFrameWithAWrongCrc()
+        public void OpenReadsEachGroupPastStrayBytesAndDropsAFrameWithAWrongCrc()
         {
             List<BatteryTest> tests = Parser.ReadFile(TwoGroupFile());
 

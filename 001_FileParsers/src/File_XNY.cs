@@ -165,12 +165,20 @@ namespace FileParsers
                         continue;
                     }
                     fileStream.Read(lBytes, 1, 3);
-                    for (int i = 0; i < 3; i++)
+                    bool lIsHead = true;
+                    for (int i = 1; i < 4; i++)
                     {
-                        if(lBytes[i] != 253 && lBytes[0] != 252)
+                        if(lBytes[i] != 253 && lBytes[i] != 252)
                         {
-                            fileStream.Seek(-3,SeekOrigin.Current);
+                            lIsHead = false;
                         }
+                    }
+                    if (!lIsHead)
+                    {
+                        //不是帧头，从下一个字节重新查找
+                        fileStream.Seek(-3,SeekOrigin.Current);
+                        lRestLength--;
+                        continue;
                     }
                     fileStream.Read(lBytes, 4, lSize - 4);
                     lRestLength -= lSize;
@@ -219,9 +227,9 @@ namespace FileParsers
                 }
 
                 double lExceptVoltage = mXNYInfo.MonomerVol * 0.9;
-                TestData lPreData = null;
                 for (int i = 0; i < mXNYInfo.BattGroup; i++)
                 {
+                    TestData lPreData = null;
                     foreach (XNY_Data lData in mDataList)
                     {
                         BatteryTest lTest = lTestList[i];
