@@ -79,16 +79,17 @@ namespace Tests
                 MdiChildManager manager = new MdiChildManager(parent, Sample.Test(3, 2));
                 manager.ShowForm();
                 BatteryTest append = Sample.Test(3, 2);
+                append.DataList.Add(TimeSpan.FromHours(1), new TestData(2));
 
                 manager.AppendData(ref append);
 
                 DataGridView grid = ProgramTests.Find<DataGridView>(ProgramTests.Child<FormGridView>(parent));
-                Assert.Equal(5, grid.RowCount);
+                Assert.Equal(6, grid.RowCount);
                 Assert.Equal(6, grid.ColumnCount);
                 Assert.Equal("时间", grid.Columns[0].HeaderText);
                 string file = Path.Combine(Path.GetTempPath(), "merged.XNY");
                 Assert.True(manager.SaveAs(file));
-                Assert.Equal(new[] { 0, 1, 2, 3, 4 }.Select(m => TimeSpan.FromMinutes(m)), Parser.ReadFile(file)[0].TimeList);
+                Assert.Equal(Enumerable.Range(0, 6).Select(m => TimeSpan.FromMinutes(m)), Parser.ReadFile(file)[0].TimeList);
             }
         }
 

@@ -73,6 +73,68 @@ namespace Tests
         }
 
         [Fact]
+        public void ChartsKeepEachCellInItsOwnSeriesAndRisingVoltagesInView()
+        {
+            BatteryTest test = Sample.Test(3, 2);
+            test.DataList[TimeSpan.Zero].GetBattery(0).Voltage = 0;
+            test.DataList[TimeSpan.FromMinutes(2)].GetBattery(1).Voltage = 2.5;
+            using (Form parent = new Form())
+            {
+                parent.IsMdiContainer = true;
+                parent.Show();
+                new MdiChildManager(parent, test).ShowForm();
+
+                Chart txqx = Find<Chart>(Child<FormTXQX>(parent));
+                Assert.Equal(new[] { 2.15, 2.1 }, txqx.Series[0].Points.Select(p => p.YValues[0]));
+                Assert.Equal(new[] { 2.1, 2.05, 2.5 }, txqx.Series[1].Points.Select(p => p.YValues[0]));
+                Assert.Equal(2.5, Find<Chart>(Child<FormCellVoltage>(parent)).ChartAreas[0].AxisY.Maximum);
+            }
+        }
+
+        /// <summary>
+        /// Lets the windows' one-second timers tick.
+        /// </summary>
+        private static void Wait()
+        {
+            DateTime end = DateTime.Now.AddSeconds(1.5);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void MonitorWindowsTakeNewReadingsEachSecondUntilClosed()
+        {
+            BatteryTest test = Sample.Test(2, 1);
+            using (Form parent = new Form())
+            {
+                parent.IsMdiContainer = true;
+                parent.Show();
+                MdiChildManager manager = new MdiChildManager(parent, test);
+                manager.ShowForm();
+                Chart voltage = Find<Chart>(Child<FormVoltage>(parent));
+                Chart current = Find<Chart>(Child<FormCurrent>(parent));
+                manager.StartMonitor();
+                TestData data = new TestData(1);
+                data.Voltage = 60;
+                data.Current = -45;
+                test.DataList.Add(TimeSpan.FromMinutes(2), data);
+                Wait();
+
+                Assert.Equal(3, voltage.Series[0].Points.Count);
+                Assert.True(voltage.ChartAreas[0].AxisY.Maximum >= 60);
+                Assert.True(current.ChartAreas[0].AxisY.Minimum <= -45);
+
+                manager.Close();
+                test.DataList.Add(TimeSpan.FromMinutes(3), new TestData(1));
+                Wait();
+                Assert.Equal(3, current.Series[0].Points.Count);
+            }
+        }
+
+        [Fact]
         public void OpenOfAFileThatIsNoTestLogsAndKeepsTheWindows()
         {
             string file = Path.Combine(Path.GetTempPath(), "notes.txt");

@@ -159,9 +159,7 @@ namespace BatteryTestSoftware.MdiChild
             this.Height = 400;
             capacityChart.SaveImage(bitmap, ChartImageFormat.Jpeg);
             //获取缓存的字节
-            byte[] bytes = bitmap.GetBuffer();
-            // GetBuffer returns the stream's whole internal array, which can be longer than the
-            // image written.
+            byte[] bytes = bitmap.ToArray();
             bitmap.Close();
             return bytes;
         }

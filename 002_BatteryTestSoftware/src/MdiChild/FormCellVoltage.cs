@@ -98,9 +98,9 @@ namespace BatteryTestSoftware.MdiChild
 
                 //查找开始的图表的显示区域的最大值，作为最大坐标值
                 double[] maxYValue = mFirstDataSeries.Points.FindMaxByValue().YValues;
-                // The maximum comes from the first reading only, and ShowHistoryCellVoltage leaves
-                // it unchanged.
-                cellVoltageChart.ChartAreas[0].AxisY.Maximum = maxYValue[0];
+                // The maximum is the highest of the first and the last reading, so voltages that rise
+                // while charging stay in view. ShowHistoryCellVoltage leaves it unchanged.
+                cellVoltageChart.ChartAreas[0].AxisY.Maximum = Math.Max(maxYValue[0], mCurrentDataSeries.Points.FindMaxByValue().YValues[0]);
 
                 //查找结束的图标的显示区域的最小值，作为最小坐标值
                 double[] minYValue = mCurrentDataSeries.Points.FindMinByValue().YValues;

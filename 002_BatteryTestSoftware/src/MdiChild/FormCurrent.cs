@@ -56,9 +56,8 @@ namespace BatteryTestSoftware.MdiChild
         /// <param name="maxTime">显示的最大坐标值对应的时间，根据坐标值的范围自动设置格式</param>
         private void ResetChart(TimeSpan maxTime)
         {
-            // Hours is the 0–23 component, like the plotted hour. For example, 1 day 2 h picks
-            // "H:mm", and 7 min 5 s shows as 7:05.
-            if (maxTime.Hours < 1)
+            // The whole hours decide, so 1 day 2 h picks "HH:mm", and 7 min 5 s shows as 7:05.
+            if (maxTime.TotalHours < 1)
             {
                 if (maxTime.Minutes < 10)
                     currentChart.ChartAreas[0].AxisX.LabelStyle.Format = "m:ss";
@@ -67,7 +66,7 @@ namespace BatteryTestSoftware.MdiChild
             }
             else
             {
-                if (maxTime.Hours < 10)
+                if (maxTime.TotalHours < 10)
                     currentChart.ChartAreas[0].AxisX.LabelStyle.Format = "H:mm";
                 else
                     currentChart.ChartAreas[0].AxisX.LabelStyle.Format = "HH:mm";
@@ -140,7 +139,11 @@ namespace BatteryTestSoftware.MdiChild
                 mLastTime = mTestData.TimeList[i];
                 InsertPoint();
             }
-            // Only the X label format follows new data. The Y limits stay as FillData set them.
+            // A reading beyond the Y limits that FillData set redraws the chart, and FillData sets
+            // them again around every reading.
+            if (mSeries.Points.FindMaxByValue().YValues[0] > currentChart.ChartAreas[0].AxisY.Maximum
+                || mSeries.Points.FindMinByValue().YValues[0] < currentChart.ChartAreas[0].AxisY.Minimum)
+                FillData();
             ResetChart(mTestData.TimeList.Last());
         }
 
@@ -179,8 +182,7 @@ namespace BatteryTestSoftware.MdiChild
             this.Height = 400;
             currentChart.SaveImage(bitmap, ChartImageFormat.Jpeg);
             //获取缓存的字节
-            byte[] bytes = bitmap.GetBuffer();
-            // GetBuffer may return more bytes than the image holds.
+            byte[] bytes = bitmap.ToArray();
             bitmap.Close();
             return bytes;
         }

@@ -58,12 +58,11 @@ namespace BatteryTestSoftware.MdiChild
 
         /// <summary>
         /// Chooses the X label format from the last time: under 10 min "m:ss", under 1 h "mm:ss",
-        /// under 10 h "H:mm", otherwise "HH:mm". Hours is the hour part, not the total, so 1 day 2
-        /// h counts as 2.
+        /// under 10 h "H:mm", otherwise "HH:mm". The whole hours count, so 1 day 2 h counts as 26.
         /// </summary>
         private void ResetChart(TimeSpan maxTime)
         {
-            if (maxTime.Hours < 1)
+            if (maxTime.TotalHours < 1)
             {
                 if (maxTime.Minutes < 10)
                 {
@@ -76,7 +75,7 @@ namespace BatteryTestSoftware.MdiChild
             }
             else
             {
-                if (maxTime.Hours < 10)
+                if (maxTime.TotalHours < 10)
                 {
                     mTxqxArea.AxisX.LabelStyle.Format = "H:mm";
                 }
@@ -134,9 +133,10 @@ namespace BatteryTestSoftware.MdiChild
                         }
 
                         // Zero or negative readings are neither plotted nor counted toward the
-                        // minimum.
+                        // minimum; the next cell still goes to its own series.
                         if (yValue <= 0)
                         {
+                            batteryCount++;
                             continue;
                         }
                         //添加数据坐标
@@ -192,7 +192,7 @@ namespace BatteryTestSoftware.MdiChild
             this.Width = 600;
             this.Height = 300;
             txqx_Chart.SaveImage(stream, ChartImageFormat.Jpeg);
-            byte[] data = stream.GetBuffer();
+            byte[] data = stream.ToArray();
             stream.Close();
             return data;
         }

@@ -98,6 +98,11 @@ namespace BatteryTestSoftware.MdiChild
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                // A form closed while monitoring stops refreshing.
+                mTimer.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -51,7 +51,7 @@ namespace BatteryTestSoftware.MdiChild
 
         private void ResetChart(TimeSpan maxTime)
         {
-            if (maxTime.Hours < 1)
+            if (maxTime.TotalHours < 1)
             {
                 if (maxTime.Minutes < 10)
                 {
@@ -64,7 +64,7 @@ namespace BatteryTestSoftware.MdiChild
             }
             else
             {
-                if (maxTime.Hours < 10)
+                if (maxTime.TotalHours < 10)
                 {
                     mVoltageArea.AxisX.LabelStyle.Format = "H:mm";
                 }
@@ -158,6 +158,13 @@ namespace BatteryTestSoftware.MdiChild
                 mVoltageSeries.Points.AddXY(new DateTime(mLastTime.Value.Ticks), mTestData.DataList[mLastTime.Value].Voltage);
                 indexSeconds++;
             }
+            // A reading beyond the Y limits that FillData set redraws the chart, and FillData sets
+            // them again around every reading.
+            if (mVoltageSeries.Points.FindMaxByValue().YValues[0] > mVoltageArea.AxisY.Maximum
+                || mVoltageSeries.Points.FindMinByValue().YValues[0] < mVoltageArea.AxisY.Minimum)
+            {
+                FillData();
+            }
             // The test has grown longer, so the X label format may need a wider pattern.
             ResetChart(mTestData.TimeList.Last());
         }
@@ -169,7 +176,7 @@ namespace BatteryTestSoftware.MdiChild
             this.Width = 600;
             this.Height = 400;
             voltageChart.SaveImage(stream, ChartImageFormat.Jpeg);
-            byte[] data = stream.GetBuffer();
+            byte[] data = stream.ToArray();
             stream.Close();
             return data;
         }

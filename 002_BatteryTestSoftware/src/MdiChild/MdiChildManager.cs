@@ -158,6 +158,7 @@ namespace BatteryTestSoftware.MdiChild
             // Passing by ref lets the dialog replace mTestData itself, not only edit it.
             info.SetTestData(ref mTestData);
             info.ShowDialog();
+            info.Dispose();
         }
 
         public void AppendData(ref BatteryTest appendData)
@@ -166,9 +167,9 @@ namespace BatteryTestSoftware.MdiChild
             for (int i = 0; i < appendData.TimeList.Length; i++)
             {
                 TimeSpan time = appendData.TimeList[i];
-                // Only whole-minute readings with a non-zero minute part are merged. For example,
-                // 0:05:00 and 1:12:00 are added, while 0:05:30 and 1:00:00 are skipped.
-                if ((time.Minutes != 0) && (time.Seconds == 0))
+                // Only whole-minute readings after the start are merged. For example, 0:05:00 and
+                // 1:00:00 are added, while 0:00:00 and 0:05:30 are skipped.
+                if ((time.TotalMinutes != 0) && (time.Seconds == 0))
                 {
                     mTestData.AppendTestData(appendData.DataList[time]);
                 }
