@@ -79,7 +79,7 @@ namespace Tests
             new Random(1).NextBytes(block);
             using (ReadFile_CT reader = new ReadFile_CT(file))
             {
-                Assert.True(reader.FindHeader(new MemoryStream(new byte[] { 0x01, 0xaa, 0xaa, 0x01, 0xaa })));
+                Assert.True(reader.FindHeader(new MemoryStream(new byte[] { 0xaa, 0x01, 0xaa, 0xaa, 0x01, 0xaa })));
                 Assert.Equal(new byte[] { 0xaa, 0xaa, 0x01, 0xaa }, reader.GetCommand());
                 Assert.Equal(0x8000, reader.GetFileLength());
 

@@ -271,6 +271,7 @@ namespace Communication
         private TimeSpan mTestTime;
 
         private TestData[] mStorageData;
+        private bool mIsParsed;
 
         public Monitor_FBO(int storageCount, TestInfo testInfo)
         {
@@ -345,7 +346,7 @@ namespace Communication
         public bool IsEnd()
         {
             // A finished frame shows up here as position 0. That is also the state before any
-            // header byte has arrived.
+            // header byte has arrived, when GetTestData has no frame to add.
             return (mBufferPos == mBuffer.Length || mBufferPos == 0);
         }
 
@@ -362,7 +363,7 @@ namespace Communication
             {
                 BatteryTest batteryTest = dataArray[i];
 
-                if (!batteryTest.DataList.ContainsKey(mTestTime))
+                if (mIsParsed && !batteryTest.DataList.ContainsKey(mTestTime))
                 {
                     batteryTest.DataList.Add(mTestTime, mStorageData[i]);
                 }
@@ -372,6 +373,7 @@ namespace Communication
         private void ParseData(FBO_Data fboData)
         {
             int type = mTestInfo.VoltageType;
+            mIsParsed = true;
             for (int i = 0; i < this.mStorageData.Length; i++)
             {
                 mTestTime = fboData.mTestTime.GetTimeSpan();

@@ -100,7 +100,12 @@ namespace Communication
                 switch (type)
                 {
                     case DeviceType.CT:
+                        if (mReader != null)
+                        {
+                            mReader.Dispose();
+                        }
                         mReader = new ReadFile_CT(mFileName);
+                        mIsFindHeader = false;
                         break;
 
                     case DeviceType.ABE:
@@ -167,6 +172,7 @@ namespace Communication
                     if (mReader.IsEnd())
                     {
                         mReader.Dispose();
+                        mReader = null;
                     }
 
                 }
@@ -207,7 +213,11 @@ namespace Communication
 
         ~ReadFile_CT()
         {
-            mSaveFile.Close();
+            // The stream is null when the constructor could not create the file.
+            if (mSaveFile != null)
+            {
+                mSaveFile.Close();
+            }
         }
 
 
@@ -227,7 +237,7 @@ namespace Communication
                 {
                     count++;
                 }
-                else if (mBufferCount != 0)
+                else
                 {
                     count = 0;
                     mBufferCount = 0;
@@ -242,7 +252,7 @@ namespace Communication
                     return true;
                 }
 
-            } while (fst > 0);
+            } while (fst >= 0);
 
             return false;
         }
