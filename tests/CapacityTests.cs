@@ -66,6 +66,19 @@ namespace Tests
             Assert.Equal(1.5, data.GetBattery(0).LostCapacity);
             Assert.Equal(1, data.GetBattery(1).LostCapacity);
             Assert.Equal(TimeSpan.FromMinutes(2), test.Info.TestTime);
+
+            // Three minutes at 2 A add 0.1 Ah, and the low cell keeps its own total.
+            TestData last = null;
+            for (int i = 0; i < 3; i++)
+            {
+                last = new TestData(2);
+                last.Current = 2;
+                last.GetBattery(0).Voltage = 2.0;
+                last.GetBattery(1).Voltage = 1.7;
+                test.AppendTestData(last);
+            }
+            Assert.Equal(1.6, last.LostCapacity, 6);
+            Assert.Equal(1, last.GetBattery(1).LostCapacity);
         }
 
         [Fact]

@@ -85,14 +85,14 @@ namespace DataModel
             for (int i = 0; i < data.BatteryCount; i++)
             {
                 Battery battery = data.GetBattery(i);
-                // Cells at or below 90% of VoltageType stop accruing and keep the previous total.
+                // Cells at or below 90% of VoltageType stop accruing and keep their own previous total.
                 if (battery.Voltage > flag)
                 {
                     battery.LostCapacity = data.LostCapacity;
                 }
                 else
                 {
-                    battery.LostCapacity = lastData.LostCapacity;
+                    battery.LostCapacity = lastData.GetBattery(i).LostCapacity;
                 }
             }
             // Add throws if the key already exists.

@@ -10,7 +10,8 @@ namespace DataModel
     public class TestData
     {
         /// <summary>
-        /// Bank values round to one decimal, unlike the three decimals kept per cell.
+        /// Bank values round to one decimal, unlike the three decimals kept per cell. The lost
+        /// capacity is kept whole, because appended readings add small amounts to it.
         /// </summary>
         private double mVoltage;
         private double mCurrent;
@@ -44,7 +45,7 @@ namespace DataModel
         public double LostCapacity
         {
             get { return mLostCapacity; }
-            set { mLostCapacity = Math.Round(value, 1); }
+            set { mLostCapacity = value; }
         }
 
         // ———— 剩余容量 ————//
