@@ -76,7 +76,8 @@ namespace Tests
         {
             using (Form parent = Parent())
             {
-                MdiChildManager manager = new MdiChildManager(parent, Sample.Test(3, 2));
+                BatteryTest test = Sample.Test(3, 2);
+                MdiChildManager manager = new MdiChildManager(parent, test);
                 manager.ShowForm();
                 BatteryTest append = Sample.Test(3, 2);
                 append.DataList.Add(TimeSpan.FromHours(1), new TestData(2));
@@ -87,6 +88,7 @@ namespace Tests
                 Assert.Equal(6, grid.RowCount);
                 Assert.Equal(6, grid.ColumnCount);
                 Assert.Equal("时间", grid.Columns[0].HeaderText);
+                Assert.NotEqual(0, test.DataList[TimeSpan.FromMinutes(5)].GetBattery(0).RealCapacity);
                 string file = Path.Combine(Path.GetTempPath(), "merged.XNY");
                 Assert.True(manager.SaveAs(file));
                 Assert.Equal(Enumerable.Range(0, 6).Select(m => TimeSpan.FromMinutes(m)), Parser.ReadFile(file)[0].TimeList);

@@ -174,6 +174,8 @@ namespace BatteryTestSoftware.MdiChild
                     mTestData.AppendTestData(appendData.DataList[time]);
                 }
             }
+            // The appended readings get their capacities, as the opened ones did.
+            mTestData.CalculateSurplusCapAndTotalCap();
 
             foreach (FormTestBase temp in mFormList)
             {
