@@ -43,6 +43,8 @@ namespace Tests
             Assert.Equal("3", cover.GetRow(12).GetCell(2).StringCellValue);
             Assert.Equal("100", cover.GetRow(14).GetCell(2).StringCellValue);
             Assert.Equal("UtilityInterrupt", cover.GetRow(24).GetCell(2).StringCellValue);
+            Assert.Equal(-1, book.GetSheetIndex("Cell resistance"));
+            Assert.NotEqual(-1, book.GetSheetIndex("Characteristic curve"));
             ISheet capacity = book.GetSheet("Capacity");
             Battery last = test.DataList[TimeSpan.FromMinutes(6)].GetBattery(0);
             Assert.Equal("1", capacity.GetRow(20).GetCell(0).StringCellValue);

@@ -100,10 +100,8 @@ namespace Report
                 mExcel.RemoveDataTable(2);
 
                 // 删除sheet：结束电压结束内阻
+                // After removing 2, the template's sheet 5 sits at 4, so this drops it.
                 mExcel.RemoveDataTable(4);
-                // After removing 2, the template's sheets 5 and 6 sit at 4 and 5, so these two
-                // calls drop them.
-                mExcel.RemoveDataTable(5);
             }
 
             // 保存生成文件
@@ -174,7 +172,7 @@ namespace Report
             table.Rows[24][2] = GetStopTypeStr(info.Stop);
             
             // 测试人
-            table.Rows[26][2] = info.Branch;
+            table.Rows[26][2] = info.Manager;
         }
 
         /// <summary>
