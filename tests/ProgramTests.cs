@@ -167,6 +167,12 @@ namespace Tests
         }
 
         [Fact]
+        public void ALogWhoseFileDoesNotOpenDropsItsEntries()
+        {
+            new Tracker.BaseLog("no-such-folder/ErrorLog.txt").WriteLog("entry");
+        }
+
+        [Fact]
         public void MonitorOnAPortThatDoesNotOpenShowsTheMessageLogsAndGoesOn()
         {
             ConfigHelper.UpdateAppConfig("StorageCount", "2");

@@ -36,6 +36,11 @@ namespace Tracker
 
         public void WriteLog(String s)
         {
+            // With no log file open the entry is dropped, so a failed log never stops the caller.
+            if (mSw == null)
+            {
+                return;
+            }
             mSw.WriteLine(String.Format("[{0}]\r\n{1}", System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss fff"), s));
             // Flushing after each entry puts it on disk straight away, since the stream is never
             // closed.
