@@ -16,7 +16,7 @@ namespace Tests
 {
     public class MenuTests
     {
-        private static Form Parent()
+        public static Form Parent()
         {
             Form parent = new Form();
             parent.IsMdiContainer = true;

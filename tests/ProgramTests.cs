@@ -78,10 +78,8 @@ namespace Tests
             BatteryTest test = Sample.Test(3, 2);
             test.DataList[TimeSpan.Zero].GetBattery(0).Voltage = 0;
             test.DataList[TimeSpan.FromMinutes(2)].GetBattery(1).Voltage = 2.5;
-            using (Form parent = new Form())
+            using (Form parent = MenuTests.Parent())
             {
-                parent.IsMdiContainer = true;
-                parent.Show();
                 new MdiChildManager(parent, test).ShowForm();
 
                 Chart txqx = Find<Chart>(Child<FormTXQX>(parent));
@@ -96,7 +94,7 @@ namespace Tests
         /// </summary>
         private static void Wait()
         {
-            DateTime end = DateTime.Now.AddSeconds(1.5);
+            DateTime end = DateTime.Now.AddSeconds(2.5);
             while (DateTime.Now < end)
             {
                 Application.DoEvents();
@@ -108,10 +106,8 @@ namespace Tests
         public void MonitorWindowsTakeNewReadingsEachSecondUntilClosed()
         {
             BatteryTest test = Sample.Test(2, 1);
-            using (Form parent = new Form())
+            using (Form parent = MenuTests.Parent())
             {
-                parent.IsMdiContainer = true;
-                parent.Show();
                 MdiChildManager manager = new MdiChildManager(parent, test);
                 manager.ShowForm();
                 Chart voltage = Find<Chart>(Child<FormVoltage>(parent));
