@@ -11,7 +11,7 @@ namespace DataModel
     {
         /// <summary>
         /// Bank values round to one decimal, unlike the three decimals kept per cell. The lost
-        /// capacity is kept whole, because appended readings add small amounts to it.
+        /// capacity is kept unrounded, because appended readings add small amounts to it.
         /// </summary>
         private double mVoltage;
         private double mCurrent;
