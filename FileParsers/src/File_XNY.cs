@@ -144,9 +144,8 @@ namespace FileParsers
                 fileStream.Read(bytes, 0, size);
                 IntPtr structPtr = Marshal.AllocHGlobal(size);
                 Marshal.Copy(bytes, 0, structPtr, size);
-                object obj = Marshal.PtrToStructure(structPtr, typeof(XNY_Info));
+                mXNYInfo = (XNY_Info)Marshal.PtrToStructure(structPtr, typeof(XNY_Info));
                 Marshal.FreeHGlobal(structPtr);
-                mXNYInfo = (XNY_Info)obj;
                 #endregion
 
                 #region 数据信息
@@ -184,8 +183,7 @@ namespace FileParsers
                     lRestLength -= lSize;
 
                     Marshal.Copy(lBytes, 0, lPtr, lBufferSize);
-                    obj = Marshal.PtrToStructure(lPtr, typeof(XNY_Data));
-                    XNY_Data lData = (XNY_Data)obj;
+                    XNY_Data lData = (XNY_Data)Marshal.PtrToStructure(lPtr, typeof(XNY_Data));
 
                     lData.Type[1] = lData.Type[0];
                     lData.Type[2] = lData.Type[0];
@@ -233,9 +231,8 @@ namespace FileParsers
                     foreach (XNY_Data lData in mDataList)
                     {
                         BatteryTest lTest = lTestList[i];
-                        WH_TestTime lStampTime = lData.mTestTime;
-                        TimeSpan lStamp = lStampTime.GetTimeSpan();
-                        TestData lTestData = new TestData((int)mXNYInfo.BattSum);
+                        TimeSpan lStamp = lData.mTestTime.GetTimeSpan();
+                        TestData lTestData = new TestData(mXNYInfo.BattSum);
 
                         if (lTest.DataList.ContainsKey(lStamp))
                         {
@@ -272,11 +269,11 @@ namespace FileParsers
                         for (int j = 0; j < mXNYInfo.BattSum; j++)
                         {
                             double lVoltage = lData.SingleData[lStartIndex + j] / 1000.0;
-                            Battery lData1 = lTestData.GetBattery(j);
-                            lData1.Voltage = lVoltage;
+                            Battery lBattery = lTestData.GetBattery(j);
+                            lBattery.Voltage = lVoltage;
                             if(lVoltage > lExceptVoltage)
                             {
-                                lData1.LostCapacity = lData.SubCap[i];
+                                lBattery.LostCapacity = lData.SubCap[i];
                             }
                             else
                             {
@@ -284,7 +281,7 @@ namespace FileParsers
                                 {
                                     lPreData = lTestData;
                                 }
-                                lData1.LostCapacity = lPreData.GetBattery(j).LostCapacity;
+                                lBattery.LostCapacity = lPreData.GetBattery(j).LostCapacity;
                             }
                         }
                         lPreData = lTestData;
@@ -394,13 +391,13 @@ namespace FileParsers
         private TestInfo GetTestInfo()
         {
             TestInfo lInfo = new TestInfo();
-            lInfo.NominalCapacity = (int)mXNYInfo.STDCap;
-            lInfo.VoltageType = (int)mXNYInfo.MonomerVol;
+            lInfo.NominalCapacity = mXNYInfo.STDCap;
+            lInfo.VoltageType = mXNYInfo.MonomerVol;
             lInfo.StartTime = mXNYInfo.TestStartTime.GetDateTime();
             lInfo.TestTime = mXNYInfo.TestTimeLong.GetTimeSpan();
-            lInfo.BatteryCount = (int)mXNYInfo.BattSum;
-            lInfo.TestCurrent = (double)mXNYInfo.TestCur;
-            lInfo.HourRate = (int)mXNYInfo.HourRate;
+            lInfo.BatteryCount = mXNYInfo.BattSum;
+            lInfo.TestCurrent = mXNYInfo.TestCur;
+            lInfo.HourRate = mXNYInfo.HourRate;
 
             if (mXNYInfo.DataType == 252)
             {
