@@ -16,7 +16,7 @@ namespace Communication
         /// <summary>
         /// 轉換設備的指令類型
         /// </summary>
-        public enum DeviceType { IDCE, FBI, FBO, ABE, FCF };// id charge, fun break i \ o, absorb FCF,
+        public enum DeviceType { IDCE, FBI, FBO, ABE, FCF };
 
         /// <summary>
         /// Both serial classes open the port at 19200 baud, 8 data bits, no parity and one stop
@@ -332,8 +332,7 @@ namespace Communication
             {
 
                 Marshal.Copy(mBuffer, 0, mBufferIntPtr, mBuffer.Length);
-                object objFBOData = Marshal.PtrToStructure(this.mBufferIntPtr, typeof(FBO_Data));
-                FBO_Data fboData = (FBO_Data)objFBOData;
+                FBO_Data fboData = (FBO_Data)Marshal.PtrToStructure(this.mBufferIntPtr, typeof(FBO_Data));
 
                 ParseData(fboData);
                 // Back to 0 so the next call hunts for a new header.
@@ -372,7 +371,6 @@ namespace Communication
 
         private void ParseData(FBO_Data fboData)
         {
-            int type = mTestInfo.VoltageType;
             mIsParsed = true;
             for (int i = 0; i < this.mStorageData.Length; i++)
             {
