@@ -450,8 +450,7 @@ namespace Report
 
             // 跳过首行
             int k = 1;
-            // Skip(0) keeps every time point, so row 1 holds the first sample.
-            foreach (TimeSpan time in data.TimeList.Skip(0))
+            foreach (TimeSpan time in data.TimeList)
             {
                 TestData testData = data.DataList[time];
 

@@ -54,23 +54,19 @@ namespace Tracker
 
         public static void Write(object obj, Exception e)
         {
-            String s;
             // ExceptionLog has its own lock object, so it never blocks ErrorLog writers.
             lock (gException)
             {
                 // Logs only the method name and message, not the stack trace.
-                s = String.Format("{0} {1} {2}", obj.GetType().Name, e.TargetSite.Name, e.Message);
-                gException.WriteLog(s);
+                gException.WriteLog(String.Format("{0} {1} {2}", obj.GetType().Name, e.TargetSite.Name, e.Message));
             }
         }
 
         public static void Write(Exception e)
         {
-            String s;
             lock (gException)
             {
-                s = String.Format("{0} {1}", e.TargetSite.Name, e.ToString());
-                gException.WriteLog(s);
+                gException.WriteLog(String.Format("{0} {1}", e.TargetSite.Name, e.ToString()));
             }
         }
     }
