@@ -31,7 +31,7 @@ namespace DataModel
             if (tmp < 0)
                 tmp = 0;
             //计算剩余容量公式
-            tmp *= (stdAH - lostCapacity * GetFactorOfTowHour(hourRate));
+            tmp *= (stdAH - lostCapacity * GetFactorOfTenHour(hourRate));
             tmp /= (maxVoltage - flag);
             return tmp;
         }
@@ -49,7 +49,7 @@ namespace DataModel
             // matter.
             if (lostCapacity < 0)
                 lostCapacity *= -1;
-            return remanentCapacity + lostCapacity * GetFactorOfTowHour(hourRate);
+            return remanentCapacity + lostCapacity * GetFactorOfTenHour(hourRate);
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace DataModel
         {
             // stdAh/10 is integer division before the factor is applied, and the result is
             // truncated toward zero.
-            return (int)((stdAh / 10) * GetFactorOfTowHour(hourRate));
+            return (int)((stdAh / 10) * GetFactorOfTenHour(hourRate));
         }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace DataModel
         /// </summary>
         /// <param name="hourRate">小时率</param>
         /// <returns>转换为10小时放电率的系数</returns>
-        private static double GetFactorOfTowHour(int hourRate)
+        private static double GetFactorOfTenHour(int hourRate)
         {
             // Keys 1 to 20 and 101 to 120 form two separate tables; any other key falls to the
             // default of 1.
