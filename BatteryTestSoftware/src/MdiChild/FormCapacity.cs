@@ -152,15 +152,15 @@ namespace BatteryTestSoftware.MdiChild
         public override byte[] GetChartImage()
         {
             //保存到缓存
-            System.IO.MemoryStream bitmap = new System.IO.MemoryStream();
+            System.IO.MemoryStream stream = new System.IO.MemoryStream();
             // The chart fills the form, so the image takes this size less the borders. The form
             // keeps the new size afterwards.
             this.Width = 600;
             this.Height = 400;
-            capacityChart.SaveImage(bitmap, ChartImageFormat.Jpeg);
+            capacityChart.SaveImage(stream, ChartImageFormat.Jpeg);
             //获取缓存的字节
-            byte[] bytes = bitmap.ToArray();
-            bitmap.Close();
+            byte[] bytes = stream.ToArray();
+            stream.Close();
             return bytes;
         }
         #region 右键菜单事件

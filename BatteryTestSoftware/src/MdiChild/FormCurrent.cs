@@ -176,14 +176,14 @@ namespace BatteryTestSoftware.MdiChild
         public override byte[] GetChartImage()
         {
             //保存到缓存
-            System.IO.MemoryStream bitmap = new System.IO.MemoryStream();
+            System.IO.MemoryStream stream = new System.IO.MemoryStream();
             // The image size follows the form, which keeps this size afterwards.
             this.Width = 600;
             this.Height = 400;
-            currentChart.SaveImage(bitmap, ChartImageFormat.Jpeg);
+            currentChart.SaveImage(stream, ChartImageFormat.Jpeg);
             //获取缓存的字节
-            byte[] bytes = bitmap.ToArray();
-            bitmap.Close();
+            byte[] bytes = stream.ToArray();
+            stream.Close();
             return bytes;
         }
     }

@@ -147,27 +147,27 @@ namespace BatteryTestSoftware.MdiChild
                 return;
             }
 
-            int indexSeconds;
+            int index;
             if (mLastTime == null)
             {
-                indexSeconds = 0;
+                index = 0;
             }
             else
             {
                 // Resumes at the entry after the last time added. If that time is not found,
                 // IndexOf gives -1 and copying starts from entry 0.
-                indexSeconds = Array.IndexOf(mTestData.TimeList, mLastTime) + 1;
+                index = Array.IndexOf(mTestData.TimeList, mLastTime) + 1;
             }
-            while (indexSeconds < mTestData.TimeList.Length)
+            while (index < mTestData.TimeList.Length)
             {
-                mLastTime = mTestData.TimeList[indexSeconds];
+                mLastTime = mTestData.TimeList[index];
                 AddRowToTable();
-                indexSeconds++;
+                index++;
             }
 
             VoltageGridView.RowCount = mDataSource.Rows.Count;
-            // After the loop indexSeconds equals TimeList.Length, so this selects the newest row.
-            VoltageGridView.Rows[indexSeconds - 1].Selected = true;
+            // After the loop index equals TimeList.Length, so this selects the newest row.
+            VoltageGridView.Rows[index - 1].Selected = true;
         }
 
         private void AddRowToTable()

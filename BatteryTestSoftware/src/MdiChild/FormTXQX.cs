@@ -102,14 +102,14 @@ namespace BatteryTestSoftware.MdiChild
 
                 for (int i = 0; i < mTestData.Info.BatteryCount; i++)
                 {
-                    Series temp = new Series();
-                    temp.ChartType = SeriesChartType.Line;
+                    Series series = new Series();
+                    series.ChartType = SeriesChartType.Line;
                     // The six colours repeat, so cell 7 is drawn red like cell 1.
-                    temp.Color = subSeriesColor[i % 6];
+                    series.Color = subSeriesColor[i % subSeriesColor.Length];
                     // X values are DateTimes built from the TimeSpan ticks, so the axis formats
                     // elapsed time as a time of day.
-                    temp.XValueType = ChartValueType.Time;
-                    txqx_Chart.Series.Add(temp);
+                    series.XValueType = ChartValueType.Time;
+                    txqx_Chart.Series.Add(series);
                 }
 
                 #endregion
@@ -119,7 +119,7 @@ namespace BatteryTestSoftware.MdiChild
                 double? allMinValue = null;
                 foreach (TimeSpan time in mTestData.TimeList)
                 {
-                    int batteryCount = 0;
+                    int batteryIndex = 0;
                     foreach (Battery battery in mTestData.DataList[time].BatteryArray)
                     {
                         double yValue;
@@ -136,11 +136,11 @@ namespace BatteryTestSoftware.MdiChild
                         // minimum; the next cell still goes to its own series.
                         if (yValue <= 0)
                         {
-                            batteryCount++;
+                            batteryIndex++;
                             continue;
                         }
                         //添加数据坐标
-                        txqx_Chart.Series[batteryCount].Points.AddXY(new DateTime(time.Ticks), yValue);
+                        txqx_Chart.Series[batteryIndex].Points.AddXY(new DateTime(time.Ticks), yValue);
 
                         //如果最小值没有初始化 或 比最小值小 更新最小值
                         if (allMinValue == null)
@@ -152,7 +152,7 @@ namespace BatteryTestSoftware.MdiChild
                             allMinValue = yValue;
                         }
 
-                        batteryCount++;
+                        batteryIndex++;
                     }
                 }
 

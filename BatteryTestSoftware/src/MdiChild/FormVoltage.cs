@@ -143,20 +143,20 @@ namespace BatteryTestSoftware.MdiChild
                 return;
             }
 
-            int indexSeconds;
+            int index;
             if (mLastTime == null)
             {
-                indexSeconds = 0;
+                index = 0;
             }
             else
             {
-                indexSeconds = Array.IndexOf(mTestData.TimeList, mLastTime) + 1;
+                index = Array.IndexOf(mTestData.TimeList, mLastTime) + 1;
             }
-            while (indexSeconds < mTestData.TimeList.Length)
+            while (index < mTestData.TimeList.Length)
             {
-                mLastTime = mTestData.TimeList[indexSeconds];
+                mLastTime = mTestData.TimeList[index];
                 mVoltageSeries.Points.AddXY(new DateTime(mLastTime.Value.Ticks), mTestData.DataList[mLastTime.Value].Voltage);
-                indexSeconds++;
+                index++;
             }
             // A reading beyond the Y limits that FillData set redraws the chart, and FillData sets
             // them again around every reading.

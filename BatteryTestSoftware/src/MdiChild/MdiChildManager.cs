@@ -12,7 +12,7 @@ namespace BatteryTestSoftware.MdiChild
     /// </summary>
     class MdiChildManager
     {
-        private Form mMDIParant;
+        private Form mMdiParent;
         private BatteryTest mTestData;
         public string File { get; set; }
 
@@ -25,9 +25,9 @@ namespace BatteryTestSoftware.MdiChild
         /// <summary>
         /// 初始化窗体
         /// </summary>
-        public MdiChildManager(Form parant, BatteryTest testData)
+        public MdiChildManager(Form parent, BatteryTest testData)
         {
-            mMDIParant = parant;
+            mMdiParent = parent;
             mTestData = testData;
 
             //初始化窗体
@@ -42,11 +42,11 @@ namespace BatteryTestSoftware.MdiChild
             mFormList.Add(new FormVoltage());
             mFormList.Add(new FormCurrent());
 
-            foreach (FormTestBase temp in mFormList)
+            foreach (FormTestBase form in mFormList)
             {
                 // MdiParent must be set before Show so each form opens inside the main window.
-                temp.MdiParent = mMDIParant;
-                temp.SetTestData(mTestData);
+                form.MdiParent = mMdiParent;
+                form.SetTestData(mTestData);
             }
         }
         /// <summary>
@@ -54,22 +54,22 @@ namespace BatteryTestSoftware.MdiChild
         /// </summary>
         public void ShowForm()
         {
-            foreach (FormTestBase temp in mFormList)
+            foreach (FormTestBase form in mFormList)
             {
-                temp.Show();
+                form.Show();
             }
 
             // Tiling runs after every form is shown, so all of them get a share of the area.
-            mMDIParant.LayoutMdi(MdiLayout.TileVertical);
+            mMdiParent.LayoutMdi(MdiLayout.TileVertical);
         }
         /// <summary>
         /// 隐藏窗口
         /// </summary>
         public void Hide()
         {
-            foreach (FormTestBase temp in mFormList)
+            foreach (FormTestBase form in mFormList)
             {
-                temp.Hide();
+                form.Hide();
             }
         }
         /// <summary>
@@ -77,9 +77,9 @@ namespace BatteryTestSoftware.MdiChild
         /// </summary>
         public void StartMonitor()
         {
-            foreach (FormTestBase temp in mFormList)
+            foreach (FormTestBase form in mFormList)
             {
-                temp.StartMonitor();
+                form.StartMonitor();
             }
         }
         /// <summary>
@@ -87,9 +87,9 @@ namespace BatteryTestSoftware.MdiChild
         /// </summary>
         public void StopMonitor()
         {
-            foreach (FormTestBase temp in mFormList)
+            foreach (FormTestBase form in mFormList)
             {
-                temp.StopMonitor();
+                form.StopMonitor();
             }
         }
         /// <summary>
@@ -97,9 +97,9 @@ namespace BatteryTestSoftware.MdiChild
         /// </summary>
         public void Close()
         {
-            foreach (FormTestBase temp in mFormList)
+            foreach (FormTestBase form in mFormList)
             {
-                temp.Close();
+                form.Close();
             }
         }
         #endregion
@@ -114,26 +114,26 @@ namespace BatteryTestSoftware.MdiChild
             Dictionary<ImageName.ReportCapacity, byte[]> reportImageData = new Dictionary<ImageName.ReportCapacity, byte[]>();
             bool isExportResistance = false;
 
-            foreach (FormTestBase temp in mFormList)
+            foreach (FormTestBase form in mFormList)
             {
                 // The grid and per-cell voltage forms give no report image and are skipped by the
                 // else branch.
-                ImageName.ReportCapacity index = 0;
-                if (temp is FormCurrent)
+                ImageName.ReportCapacity index = ImageName.ReportCapacity.Undefine;
+                if (form is FormCurrent)
                 {
                     index = ImageName.ReportCapacity.Current;
                 }
-                else if (temp is FormVoltage)
+                else if (form is FormVoltage)
                 {
                     index = ImageName.ReportCapacity.Voltage;
                 }
-                else if (temp is FormTXQX)
+                else if (form is FormTXQX)
                 {
                     index = ImageName.ReportCapacity.Txqx;
                     // The report needs to know whether this image shows resistance or voltage.
-                    isExportResistance = ((FormTXQX)temp).IsExportResistance();
+                    isExportResistance = ((FormTXQX)form).IsExportResistance();
                 }
-                else if (temp is FormCapacity)
+                else if (form is FormCapacity)
                 {
                     index = ImageName.ReportCapacity.Capacity;
                 }
@@ -142,7 +142,7 @@ namespace BatteryTestSoftware.MdiChild
                     continue;
                 }
 
-                byte[] data = temp.GetChartImage();
+                byte[] data = form.GetChartImage();
                 if (data != null)
                 {
                     reportImageData.Add(index, data);
@@ -177,10 +177,10 @@ namespace BatteryTestSoftware.MdiChild
             // The appended readings get their capacities, as the opened ones did.
             mTestData.CalculateSurplusCapAndTotalCap();
 
-            foreach (FormTestBase temp in mFormList)
+            foreach (FormTestBase form in mFormList)
             {
                 // Every form is given the merged data again.
-                temp.SetTestData(mTestData);
+                form.SetTestData(mTestData);
             }
 
             ShowForm();

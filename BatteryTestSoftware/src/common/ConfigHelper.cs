@@ -20,7 +20,7 @@ namespace BatteryTestSoftware.common
             {
                 if (key == strKey)
                 {
-                    return config.AppSettings.Settings[strKey].Value.ToString();
+                    return config.AppSettings.Settings[strKey].Value;
                 }
             }
             return null;
